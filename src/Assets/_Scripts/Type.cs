@@ -25,7 +25,8 @@ public enum Direction
     LEFT = 0,
     RIGHT,
     UP,
-    DOWN
+    DOWN,
+    ENUM_LENGTH
 }
 
 public enum HorizontalWeight
@@ -64,7 +65,8 @@ public enum UIState
     PLAYING_END,
     PAUSED,
     PAUSED_OPTIONS,
-    NONE
+    NONE,
+    ENUM_LENGTH
 }
 
 public enum VerticalWeight
