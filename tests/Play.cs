@@ -1,0 +1,17 @@
+using System.Linq;
+using Xunit;
+
+// The engine's state is static: one test at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Drives the game as a player does: the host's scene, loaded afresh, and the host's commands
+static class Play
+{
+    public static string Start(params string[] commands)
+    {
+        Scene.Load();
+        return Run(commands);
+    }
+
+    public static string Run(params string[] commands) => string.Concat(commands.Select(Player.Run));
+}
