@@ -178,7 +178,7 @@ public static class Scene
         WaveHandler waveHandler = game.AddComponent<WaveHandler>();
         GameObject mob = Prefab("Mob", true);
         MobAgent mobAgent = mob.AddComponent<MobAgent>();
-        mobAgent.health = 40;
+        mobAgent.health = 30;
         mobAgent.power = 1;
         mobAgent.moveSpeed = 2;
         mobAgent.healthTimerMax = 100;

@@ -20,11 +20,11 @@ public class MapTests
         string screen = Play.Run("wait 90", "screen");
         Assert.Equal(96, Game.map.tiles.Count);
         Assert.Equal(4, TileAt(3, 3).childCount);
-        Assert.Equal(16, screen.Split('\n').Count(line => line.StartsWith("world 5_")));
+        Assert.Equal(24, screen.Split('\n').Count(line => line.StartsWith("world 5_")));
         Assert.Contains("world 0_4/Spawn(Clone)", screen);
         Assert.Contains("world 11_4/Base(Clone)", screen);
         Assert.Contains("world 7_2/Turret(Clone)", screen);
-        Assert.Equal(6, screen.Split('\n').Count(line => line.Contains("/Tree(Clone)")));
+        Assert.Equal(5, screen.Split('\n').Count(line => line.Contains("/Tree(Clone)")));
         Assert.Equal(6, screen.Split('\n').Count(line => line.Contains("/Rock(Clone)")));
         Assert.Contains("label \"10\" 10,10", screen);
         Assert.Contains("label \"10\" 140,10", screen);

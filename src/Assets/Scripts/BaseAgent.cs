@@ -16,6 +16,9 @@ public class BaseAgent : Agent
     //Modify health value
     public void DoDamage(int damage)
     {
+        //Already down, the game is ending
+        if(currentHealth <= 0) return;
+
         currentHealth = Mathf.Clamp(currentHealth - damage, 0, health);
 
         if(currentHealth <= 0)

@@ -245,6 +245,9 @@ public class EventHandler : MonoBehaviour
         }
         else if(command[0] == "NEXT")
         {
+            //Past the last map, end the game as exit does
+            if (mapNum + 1 >= maps.Count) return Command(new string[] { "EXIT" }, button);
+
             //Process end (clear any decals) -> reinstantiate game object
             game.EndGame();
             ++mapNum;

@@ -131,7 +131,7 @@ public class MapHandler : MonoBehaviour
 
                 GameObject tileGO = Instantiate(tileIn, tile.transform.position, tileIn.transform.rotation);
                 tileGO.transform.parent = tile.transform;
-                if (type == "8ED70F")
+                if (type == "8ED70F" && !game.spawn.Contains(coord))
                     game.spawn.Add(coord);
                 else if (type == "DF463E") {
                     game.target = coord;

@@ -40,6 +40,8 @@ public static class PathFinder
                 if (tempClosest != null)
                     exclude.Add(tempClosest);
             }
+            if (exclude.Count == 0)
+                break;
             closest = exclude[Random.Range(0, exclude.Count)];
 
             if (closest.coord == end)
@@ -110,7 +112,7 @@ public static class PathFinder
         foreach (Node node in nodes) {
             if (node != null && exclude.Contains(node))
                 continue;
-            if (closest == null)
+            if (closest == null && !node.check)
                 closest = node;
             else if (!node.check && node.estDist < closest.estDist)
                 closest = node;
