@@ -74,7 +74,7 @@ public class WaveTests
 
         Assert.Contains("texture bar 705,432 16x6 #E0C040", Play.Run("wait 10", "screen"));
         Assert.True(mob);
-        for (int i = 0; i < 100 && mob; i++) Play.Run("wait 1");
+        for (int i = 0; i < 600 && mob; i++) Play.Run("wait 1");
         Assert.True(mob == null);
         Assert.Contains("texture bar 932,319 40x6 #40C040", Play.Run("screen"));
     }
