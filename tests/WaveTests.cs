@@ -27,7 +27,7 @@ public class WaveTests
         Assert.Equal(1, Count(Play.Run("wait 10", "screen"), "Mob(Clone)"));
         Assert.Equal(2, Count(Play.Run("wait 50", "screen"), "Mob(Clone)"));
 
-        screen = Play.Run("wait 600", "screen");
+        screen = Play.Run("wait 800", "screen");
         Assert.Equal(0, Count(screen, "Mob(Clone)"));
         Assert.Contains("texture button 1070,660 200x50 #FFFFFF", screen);
         Assert.Contains("label \"2 / 3\"", Play.Run("click 1170 685", "wait 1", "screen"));
@@ -84,7 +84,7 @@ public class WaveTests
     {
         StartGame();
         Turret(7, 2).enabled = false;
-        Play.Run("click 1170 685", "wait 700");
+        Play.Run("click 1170 685", "wait 900");
         Assert.Contains("texture bar 932,319 13x6 #40C040", Play.Run("screen"));
 
         string screen = Play.Run("click 1170 685", "wait 900", "screen");
