@@ -24,8 +24,8 @@ public class MapTests
         Assert.Contains("world 0_4/Spawn(Clone)", screen);
         Assert.Contains("world 11_4/Base(Clone)", screen);
         Assert.Contains("world 7_2/Turret(Clone)", screen);
-        Assert.Equal(5, screen.Split('\n').Count(line => line.Contains("/Tree(Clone)")));
-        Assert.Equal(6, screen.Split('\n').Count(line => line.Contains("/Rock(Clone)")));
+        Assert.Equal(5, Play.Count(screen, "/Tree(Clone)"));
+        Assert.Equal(6, Play.Count(screen, "/Rock(Clone)"));
         Assert.Contains("label \"10\" 10,10", screen);
         Assert.Contains("label \"10\" 140,10", screen);
         Assert.Contains("label \"1 / 3\" 580,10", screen);

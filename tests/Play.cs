@@ -14,4 +14,7 @@ static class Play
     }
 
     public static string Run(params string[] commands) => string.Concat(commands.Select(Player.Run));
+
+    // How many lines of a printed screen hold the part
+    public static int Count(string screen, string part) => screen.Split('\n').Count(line => line.Contains(part));
 }

@@ -9,8 +9,6 @@ public class WaveTests
 {
     static GameHandler Game => Object.FindObjectOfType<GameHandler>();
 
-    static int Count(string screen, string part) => screen.Split('\n').Count(line => line.Contains(part));
-
     static void StartGame() => Play.Start("wait 70", "click 640 280", "wait 150");
 
     [Fact]
@@ -23,12 +21,12 @@ public class WaveTests
         string screen = Play.Run("click 1170 685", "wait 1", "screen");
         Assert.Contains("texture button 1070,660 200x50 #404040", screen);
         Assert.Contains("label \"1 / 3\"", screen);
-        Assert.Equal(0, Count(Play.Run("wait 45", "screen"), "Mob(Clone)"));
-        Assert.Equal(1, Count(Play.Run("wait 10", "screen"), "Mob(Clone)"));
-        Assert.Equal(2, Count(Play.Run("wait 50", "screen"), "Mob(Clone)"));
+        Assert.Equal(0, Play.Count(Play.Run("wait 45", "screen"), "Mob(Clone)"));
+        Assert.Equal(1, Play.Count(Play.Run("wait 10", "screen"), "Mob(Clone)"));
+        Assert.Equal(2, Play.Count(Play.Run("wait 50", "screen"), "Mob(Clone)"));
 
         screen = Play.Run("wait 800", "screen");
-        Assert.Equal(0, Count(screen, "Mob(Clone)"));
+        Assert.Equal(0, Play.Count(screen, "Mob(Clone)"));
         Assert.Contains("texture button 1070,660 200x50 #FFFFFF", screen);
         Assert.Contains("label \"2 / 3\"", Play.Run("click 1170 685", "wait 1", "screen"));
     }
@@ -103,7 +101,7 @@ public class WaveTests
         Assert.Contains("label \"1 / 2\"", screen);
         Assert.Contains("world 0_6/Spawn(Clone)", screen);
         Assert.Contains("world 0_1/Spawn(Clone)", screen);
-        Assert.Equal(2, Count(Play.Run("click 1170 685", "wait 51", "screen"), "Mob(Clone)"));
+        Assert.Equal(2, Play.Count(Play.Run("click 1170 685", "wait 51", "screen"), "Mob(Clone)"));
     }
 
     static TurretAgent Turret(float x, float y) => Game.map.tiles[new Vector2(x, y)].tile.transform.GetChild(4).GetComponent<TurretAgent>();
