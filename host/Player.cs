@@ -39,8 +39,9 @@ public static class Player
                     Click(point.x, UnityEngine.Screen.height - point.y);
                     break;
                 case "key":
+                    int frames = int.Parse(words[2]);
                     Input.keysHeld.Add(words[1]);
-                    Frames(int.Parse(words[2]));
+                    Frames(frames);
                     Input.keysHeld.Remove(words[1]);
                     break;
                 case "scroll":

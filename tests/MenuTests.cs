@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -27,9 +28,11 @@ public class MenuTests
         Assert.Contains("texture grabber 504,260", options);
         Assert.Contains("texture cross", options);
 
-        options = Play.Run("click 700 280", "click 640 360", "wait 1", "screen");
+        // The toggle that had the cursor goes back to idle once the slider takes it
+        options = Play.Run("click 640 360", "click 700 280", "wait 1", "screen");
         Assert.Contains("texture grabber 690,260", options);
         Assert.Contains("texture tick", options);
+        Assert.Contains("texture toggle 610,330 60x60 #C0C0C0", options);
 
         Assert.Contains("label \"PLAY\" 540,255", Play.Run("click 640 440", "wait 70", "screen"));
 
@@ -51,7 +54,12 @@ public class MenuTests
 
         GameHandler first = Object.FindObjectOfType<GameHandler>();
         first.rockInv = 0;
-        Play.Run("click 1170 35", "wait 70", "click 640 320", "wait 250");
+        // Reloaded mid-wave, the old game's mobs stop where they are
+        string reloaded = Play.Run("click 1170 685", "wait 52", "click 1170 35", "wait 70", "click 640 320", "wait 1", "screen");
+        string[] mobs = reloaded.Split('\n').Where(line => line.Contains("Mob(Clone)")).ToArray();
+        Assert.Equal(2, mobs.Length);
+        Assert.Equal(mobs, Play.Run("wait 60", "screen").Split('\n').Where(line => line.Contains("Mob(Clone)")));
+        Play.Run("wait 190");
         GameHandler second = Object.FindObjectOfType<GameHandler>();
         Assert.True(first == null);
         Assert.Equal(10, second.rockInv);
@@ -78,6 +86,12 @@ public class MenuTests
 
         Play.Run("key w 100", "key d 100");
         Assert.True(camera.position.z > start.z + 1 && camera.position.x > start.x + 1);
+
+        // A key without its frame count is refused and not left held
+        Play.Run("wait 300");
+        Vector3 moved = camera.position;
+        Assert.Equal("bad command: key w\n", Play.Run("key w", "wait 50"));
+        Assert.True(Vector3.Distance(moved, camera.position) < 0.01f);
 
         Play.Run("scroll 20", "wait 200");
         Vector3 forward = camera.rotation * new Vector3(0, 0, 1);

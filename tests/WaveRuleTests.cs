@@ -66,9 +66,9 @@ public class WaveRuleTests
         Assert.Contains(new Vector2(2, 2), route);
         Assert.All(route.Skip(1).Zip(route), step => Assert.Equal(1, Vector2.Distance(step.First, step.Second)));
 
-        // Walled off, the route stops short
+        // Walled off, there is no route
         map.SetTypeAtCoord(new Vector2(2, 2), "FFFFFF");
-        Assert.NotEqual(new Vector2(4, 0), PathFinder.FindPath(map, new Vector2(0, 0), new Vector2(4, 0)).Last());
+        Assert.Null(PathFinder.FindPath(map, new Vector2(0, 0), new Vector2(4, 0)));
     }
 
     [Fact]

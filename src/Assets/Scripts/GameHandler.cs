@@ -106,6 +106,14 @@ public class GameHandler : MonoBehaviour
     public void EndGame()
     {
         mapHandler.ClearMap();
+
+        //Stop the ended game, only its map clears away (then destroys it)
+        enabled = false;
+        waveHandler.enabled = false;
+        if (waveHandler.currentWave != null)
+        {
+            foreach (MobAgent agent in waveHandler.currentWave.agents) agent.enabled = false;
+        }
     }
 
     public void Harvest(string tile)

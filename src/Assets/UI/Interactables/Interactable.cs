@@ -139,6 +139,7 @@ public class Interactable : MonoBehaviour
             }
             else state = ButtonState.IDLE;
         }
+        else state = ButtonState.IDLE;
     }
 
     //Trigger off element state

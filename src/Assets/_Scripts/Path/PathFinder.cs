@@ -58,7 +58,7 @@ public static class PathFinder
         }
         route.Reverse();
 
-        if (route.Count > 0) {
+        if (route[route.Count - 1] == end) {
             return new Queue<Vector2>(route);
         }
         return null;
