@@ -54,7 +54,7 @@ public static class Player
                     return "unknown command: " + line + "\n";
             }
         }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+        catch (Exception e) when (e is FormatException || e is OverflowException || e is IndexOutOfRangeException)
         {
             return "bad command: " + line + "\n";
         }

@@ -87,10 +87,10 @@ public class MenuTests
         Play.Run("key w 100", "key d 100");
         Assert.True(camera.position.z > start.z + 1 && camera.position.x > start.x + 1);
 
-        // A key without its frame count is refused and not left held
+        // A key without a frame count that fits is refused and not left held
         Play.Run("wait 300");
         Vector3 moved = camera.position;
-        Assert.Equal("bad command: key w\n", Play.Run("key w", "wait 50"));
+        Assert.Equal("bad command: key w\nbad command: key w 3000000000\n", Play.Run("key w", "key w 3000000000", "wait 50"));
         Assert.True(Vector3.Distance(moved, camera.position) < 0.01f);
 
         Play.Run("scroll 20", "wait 200");
