@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -56,9 +55,9 @@ public class MenuTests
         first.rockInv = 0;
         // Reloaded mid-wave, the old game's mobs stop where they are
         string reloaded = Play.Run("click 1170 685", "wait 52", "click 1170 35", "wait 70", "click 640 320", "wait 1", "screen");
-        string[] mobs = reloaded.Split('\n').Where(line => line.Contains("Mob(Clone)")).ToArray();
+        string[] mobs = Play.Lines(reloaded, "Mob(Clone)");
         Assert.Equal(2, mobs.Length);
-        Assert.Equal(mobs, Play.Run("wait 60", "screen").Split('\n').Where(line => line.Contains("Mob(Clone)")));
+        Assert.Equal(mobs, Play.Lines(Play.Run("wait 60", "screen"), "Mob(Clone)"));
         Play.Run("wait 190");
         GameHandler second = Object.FindObjectOfType<GameHandler>();
         Assert.True(first == null);

@@ -15,6 +15,8 @@ static class Play
 
     public static string Run(params string[] commands) => string.Concat(commands.Select(Player.Run));
 
-    // How many lines of a printed screen hold the part
-    public static int Count(string screen, string part) => screen.Split('\n').Count(line => line.Contains(part));
+    // The lines of a printed screen that hold the part, and how many
+    public static string[] Lines(string screen, string part) => screen.Split('\n').Where(line => line.Contains(part)).ToArray();
+
+    public static int Count(string screen, string part) => Lines(screen, part).Length;
 }
