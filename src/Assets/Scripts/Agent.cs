@@ -29,7 +29,7 @@ public class Agent : MonoBehaviour
     //Return 2D coord vector
     public Vector2 GetCoord()
     {
-        return new Vector2((int)Mathf.RoundToInt(transform.position.x), (int)Mathf.RoundToInt(transform.position.z));
+        return new Vector2(Mathf.RoundToInt(transform.position.x), Mathf.RoundToInt(transform.position.z));
     }
 
     public virtual void OnGUI()

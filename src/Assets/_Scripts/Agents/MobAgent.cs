@@ -89,7 +89,7 @@ public class MobAgent : Agent
             Rect rect = new Rect(screenPos - (barSize / 2) - new Vector2(0, 10), barSize);
             GUI.DrawTexture(rect, bar, ScaleMode.StretchToFill, true, 0, barPrimary, 0, 0);
 
-            rect.size = new Vector2(rect.size.x * ((float)currentHealth / (float)health), rect.size.y);
+            rect.size = new Vector2(rect.size.x * ((float)currentHealth / health), rect.size.y);
             GUI.DrawTexture(rect, bar, ScaleMode.StretchToFill, true, 0, barSecondary, 0, 0);
         }
     }
