@@ -65,10 +65,7 @@ public class Slider : Interactable
         //Draw slider image from pos on non-null ref
         if (slider)
         {
-            //Calc local pos
-            Vector2 sliderPos = element.position;
-
-            GUI.DrawTexture(new Rect(sliderPos, sliderSize), slider);
+            GUI.DrawTexture(new Rect(element.position, sliderSize), slider);
         }
 
         //Draw grabber image from pos on non-null ref

@@ -33,10 +33,8 @@ public class Wave
 
     public float GetDistanceToMob(MobAgent mob, Vector2 coord)
     {
-        GameObject mobGO = mob.gameObject;
-        Vector3 mobCoord = mobGO.transform.position;
-        float dist = Vector2.Distance(new Vector2(mobCoord.x, mobCoord.z), coord);
-        return dist;
+        Vector3 mobCoord = mob.transform.position;
+        return Vector2.Distance(new Vector2(mobCoord.x, mobCoord.z), coord);
     }
 
     public MobAgent FindNearestMob(Vector2 coord, float range = -1)

@@ -60,8 +60,7 @@ public class WaveHandler : MonoBehaviour
                     mobs.Add(param[1]);
             }
 
-            Wave temp = new Wave(waveCount, mobs, timerMax);
-            localWaves.Add(temp);
+            localWaves.Add(new Wave(waveCount, mobs, timerMax));
             waveCount++;
         }
 
