@@ -45,14 +45,14 @@ public class TriggerCond
      */
     public bool Equals(CurrentCond cond)
     {
-        bool failOne = false, failTwo = false;
+        bool stateMatches = false, typeMatches = false;
 
         //Universal fail OR
         foreach(UIState state in states)
         {
             if(state == UIState.ENUM_LENGTH || state == cond.state)
             {
-                failOne = true;
+                stateMatches = true;
                 break;
             }
         }
@@ -62,12 +62,12 @@ public class TriggerCond
         {
             if (type == "*" || type == cond.tileType)
             {
-                failTwo = true;
+                typeMatches = true;
                 break;
             }
         }
 
-        return failOne && failTwo;
+        return stateMatches && typeMatches;
     }
 }
 

@@ -47,10 +47,10 @@ public class Toggle : Interactable
         if (tex)
         {
             //Calc local pos
-            Vector2 sliderSize = (value) ? activeSize : inactiveSize;
-            Vector2 sliderPos = element.position + (element.size / 2) - (sliderSize / 2);
+            Vector2 iconSize = (value) ? activeSize : inactiveSize;
+            Vector2 iconPos = element.position + (element.size / 2) - (iconSize / 2);
 
-            GUI.DrawTexture(new Rect(sliderPos, sliderSize), tex);
+            GUI.DrawTexture(new Rect(iconPos, iconSize), tex);
         }
     }
 }
