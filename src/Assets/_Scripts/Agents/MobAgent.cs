@@ -34,15 +34,15 @@ public class MobAgent : Agent
         if (path != null) {
             if (path.Count > 0) {
                 Vector2 nextCoord = path.Peek();
-                Vector3 pos1 = transform.position, pos2 = new Vector3(nextCoord.x, 0, nextCoord.y);
-                transform.position = Vector3.MoveTowards(pos1, pos2, moveSpeed * Time.deltaTime);
+                Vector3 currentPos = transform.position, nextPos = new Vector3(nextCoord.x, 0, nextCoord.y);
+                transform.position = Vector3.MoveTowards(currentPos, nextPos, moveSpeed * Time.deltaTime);
 
-                Vector3 dirVect = pos2 - pos1;
+                Vector3 dirVect = nextPos - currentPos;
                 Vector2 dirNor = new Vector2(dirVect.x, dirVect.z).normalized;
                 float angle = Vector2.Angle(new Vector2(1, 0), dirNor);
                 transform.rotation = Quaternion.Euler(new Vector3(90, angle, 90));
 
-                if (Vector3.Distance(transform.position, pos2) == 0)
+                if (Vector3.Distance(transform.position, nextPos) == 0)
                     path.Dequeue();
             }
             else {

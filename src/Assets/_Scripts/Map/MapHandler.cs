@@ -154,11 +154,11 @@ public class MapHandler : MonoBehaviour
     List<Quad> GenID(Vector2 pos, string type)
     {
         List<Quad> quads = new List<Quad>();
-        List<Vector2> b = new List<Vector2>(new Vector2[] { new Vector2(-1, 0), new Vector2(0, 1), new Vector2(-1, 1) });
-        List<Vector2> c = new List<Vector2>(new Vector2[] { new Vector2(0, 1), new Vector2(1, 0), new Vector2(1, 1) });
+        List<Vector2> evenQuadOffsets = new List<Vector2>(new Vector2[] { new Vector2(-1, 0), new Vector2(0, 1), new Vector2(-1, 1) });
+        List<Vector2> oddQuadOffsets = new List<Vector2>(new Vector2[] { new Vector2(0, 1), new Vector2(1, 0), new Vector2(1, 1) });
         for (int j = 0; j < 4; j++) {
             string id = string.Empty;
-            List<Vector2> change = j % 2 == 0 ? b : c;
+            List<Vector2> change = j % 2 == 0 ? evenQuadOffsets : oddQuadOffsets;
             if (j > 1) {
                 // Invert
                 for (int i = 0; i < change.Count; i++) {

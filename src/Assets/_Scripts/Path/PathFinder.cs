@@ -70,9 +70,9 @@ public static class PathFinder
         ShuffleList(adjCoords);
 
         foreach (Vector2 adjCoord in adjCoords) {
-            Vector2 temp = centre.coord + adjCoord;
-            if (ValidTile(temp))
-                nodes.Add(new Node(temp, centre, target));
+            Vector2 coord = centre.coord + adjCoord;
+            if (ValidTile(coord))
+                nodes.Add(new Node(coord, centre, target));
         }
     }
 
